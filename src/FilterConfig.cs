@@ -1,0 +1,13 @@
+namespace MvcApplication2
+{
+    using System.Web;
+    using System.Web.Mvc;
+
+    public class FilterConfig
+    {
+        public static void RegisterGlobalFilters(GlobalFilterCollection filters) 
+        { 
+            filters.Add(new HandleErrorAttribute()); 
+        } 
+    } 
+}

@@ -1,0 +1,11 @@
+using System.Web;
+
+namespace MvcApplication2.Models
+{
+    public class Catagory
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public string Picture { get; set; }
+    }
+}
