@@ -1,3 +1,5 @@
+[assembly: System.Web.PreApplicationStartMethod(typeof(MvcApplication2.App_Start.NinjectWebCommon), "Start")]
+
 namespace MvcApplication2.App_Start
 {
     using System;

@@ -52,7 +52,7 @@ namespace MvcApplication2.Controllers
                 {
                     var uploadedFile = Request.Files[0];
                     var fileName = Path.GetFileName(uploadedFile.FileName);
-                    uploadedFile.SaveAs(Server.MapPath("~\\Files\\" + fileName));
+                    uploadedFile.SaveAs(Server.MapPath("~/Files/" + fileName));
 
                     //filepath
                     it.Picture = "/Files/" + fileName;
@@ -63,7 +63,7 @@ namespace MvcApplication2.Controllers
                 {
                     var uploadedFile = Request.Files[1];
                     var fileName = Path.GetFileName(uploadedFile.FileName);
-                    uploadedFile.SaveAs(Server.MapPath("~\\Files\\" + fileName));
+                    uploadedFile.SaveAs(Server.MapPath("~/Files/" + fileName));
 
                     //filepath
                     it.picture2 = "/Files/" + fileName;
@@ -74,7 +74,7 @@ namespace MvcApplication2.Controllers
                 {
                     var uploadedFile = Request.Files[2];
                     var fileName = Path.GetFileName(uploadedFile.FileName);
-                    uploadedFile.SaveAs(Server.MapPath("~\\Files\\" + fileName));
+                    uploadedFile.SaveAs(Server.MapPath("~/Files/" + fileName));
 
                     //filepath
                     it.picture3 = "/Files/" + fileName;
@@ -153,7 +153,7 @@ namespace MvcApplication2.Controllers
             {
                 var uploadedFile = Request.Files[0];
                 var fileName = Path.GetFileName(uploadedFile.FileName);
-                uploadedFile.SaveAs(Server.MapPath("~\\Files\\" + fileName));
+                uploadedFile.SaveAs(Server.MapPath("~/Files/" + fileName));
 
                 //filepath
                 i.Picture = "/Files/" + fileName;
@@ -169,7 +169,7 @@ namespace MvcApplication2.Controllers
             {
                 var uploadedFile = Request.Files[1];
                 var fileName = Path.GetFileName(uploadedFile.FileName);
-                uploadedFile.SaveAs(Server.MapPath("~\\Files\\" + fileName));
+                uploadedFile.SaveAs(Server.MapPath("~/Files/" + fileName));
 
                 //filepath
                 i.picture2 = "/Files/" + fileName;
@@ -185,7 +185,7 @@ namespace MvcApplication2.Controllers
             {
                 var uploadedFile = Request.Files[2];
                 var fileName = Path.GetFileName(uploadedFile.FileName);
-                uploadedFile.SaveAs(Server.MapPath("~\\Files\\" + fileName));
+                uploadedFile.SaveAs(Server.MapPath("~/Files/" + fileName));
 
                 //filepath
                 i.picture3 = "/Files/" + fileName;
@@ -234,7 +234,7 @@ namespace MvcApplication2.Controllers
                 {
                     var uploadedFile = Request.Files[i];
                     var fileName = Path.GetFileName(uploadedFile.FileName);
-                    uploadedFile.SaveAs(Server.MapPath("~\\Files\\" + fileName));
+                    uploadedFile.SaveAs(Server.MapPath("~/Files/" + fileName));
 
                     //filepath
                     c.Picture = "/Files/" + fileName;

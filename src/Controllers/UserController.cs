@@ -91,7 +91,7 @@ namespace MvcApplication2.Controllers
             if (i.Quantity != 0 || i.Quantity > 0)
             {
                 i.Quantity = i.Quantity - 1;
-                db.Entry(i).State = System.Data.EntityState.Modified;
+                db.Entry(i).State = System.Data.Entity.EntityState.Modified;
                 db.SaveChanges();
             }
 
@@ -124,14 +124,14 @@ namespace MvcApplication2.Controllers
                 {
                     var file = Request.Files[i];
                     string fileName = Path.GetFileName(file.FileName);
-                    file.SaveAs(Server.MapPath("~\\Files\\" + fileName));
+                    file.SaveAs(Server.MapPath("~/Files/" + fileName));
                     u.Picture = "/Files/" + fileName;
                 }
             }
             catch (Exception)
             {
                 u.Picture = (string)Session["image"];
-                db.Entry(u).State = System.Data.EntityState.Modified;
+                db.Entry(u).State = System.Data.Entity.EntityState.Modified;
                 db.SaveChanges();
             }
             repo.UpdateProf(u);
@@ -185,7 +185,7 @@ namespace MvcApplication2.Controllers
         public ActionResult ok()
         {
             var catagories = db.Catagories.ToList();
-            return View("~/Views/Home/index.cshtml", catagories);
+            return View("~/Views/Home/Index.cshtml", catagories);
         }
         public ActionResult Search(string search)
         {

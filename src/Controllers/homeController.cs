@@ -71,7 +71,7 @@ namespace MvcApplication2.Controllers
             {
                 HttpPostedFileBase file = Request.Files[0];
                 string fileName = Path.GetFileName(file.FileName);
-                file.SaveAs(Server.MapPath("~\\Files\\" + fileName));
+                file.SaveAs(Server.MapPath("~/Files/" + fileName));
                 u.Picture = "/Files/" + fileName;
                 if (u.Password.Equals(u.Confirm_Password))
                 {
@@ -92,7 +92,7 @@ namespace MvcApplication2.Controllers
             Session["image"] = null;
             Session["custId"] = null;
             var choice = db.Catagories.ToList();
-            return View("~/Views/Home/index.cshtml", choice);
+            return View("~/Views/Home/Index.cshtml", choice);
         }
 
         public ActionResult check(string email, string pass)
@@ -122,7 +122,7 @@ namespace MvcApplication2.Controllers
                 var choice = db.Catagories.ToList();
                 var pic = db.Items.OrderByDescending(x => x.Likes.Count).Take(3).ToList();
                 Session["pic"] = pic;
-                return View("~/Views/Home/index.cshtml", choice);
+                return View("~/Views/Home/Index.cshtml", choice);
             }
            
         }

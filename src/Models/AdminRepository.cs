@@ -49,7 +49,7 @@ namespace MvcApplication2.Models
         }
         public Item clickUpdated(Item i)
         {
-            db.Entry(i).State = System.Data.EntityState.Modified;
+            db.Entry(i).State = System.Data.Entity.EntityState.Modified;
             db.SaveChanges();
             return i;
         }

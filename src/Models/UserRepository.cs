@@ -74,7 +74,7 @@ namespace MvcApplication2.Models
             User u = new User();
             u = db.Users.First(x => x.Id == id);
             u.Picture = "/images/Profile.jpg";
-            db.Entry(u).State = System.Data.EntityState.Modified;
+            db.Entry(u).State = System.Data.Entity.EntityState.Modified;
             db.SaveChanges();
             return u;
         }
