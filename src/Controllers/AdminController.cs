@@ -265,23 +265,11 @@ namespace MvcApplication2.Controllers
             db.SaveChanges();
 
           
-            // deleteing from like table
+            // deleting its items with their likes and wishlist entries
             List<Item> i = db.Items.Where(x => x.Catagory == type).ToList();
             foreach (Item j in i)
             {
-                Like li = new Like();
-                li = db.Likes.First(x => x.ItemId == j.Id);
-                db.Likes.Remove(li);
-                db.SaveChanges();
-
-                //deleting from wishlist table
-                wishlist w = new wishlist();
-                w = db.wishlists.First(x => x.itemId == j.Id);
-                db.wishlists.Remove(w);
-                db.SaveChanges();
-
-                db.Items.Remove(j);
-                db.SaveChanges();
+                repo.Remove(j.Id);
             }
             List<Catagory> cats = db.Catagories.ToList();
             return View("~/Views/Admin/DelCatagory.cshtml", cats);
