@@ -111,6 +111,7 @@ namespace Ninject.Web.Common
         }
     }
 
+    // Nothing in this program is kept for one request, so there is nothing to release at its end.
     public class OnePerRequestHttpModule : IHttpModule
     {
         public void Init(HttpApplication application)
@@ -122,6 +123,7 @@ namespace Ninject.Web.Common
         }
     }
 
+    // Nothing in this program is injected into the HttpApplication.
     public class HttpApplicationInitializationHttpModule : OnePerRequestHttpModule
     {
     }
