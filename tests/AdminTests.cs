@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using MvcApplication2.Models;
 using Xunit;
@@ -14,6 +15,7 @@ namespace MvcApplication2.Tests
         {
             Assert.Contains("/Admin/Logout", admin.Get("/Admin/Admin"));
             Assert.Contains("Log in", admin.Get("/Admin/Logout"));
+            Assert.ThrowsAny<Exception>(() => admin.Get("/User/userProf"));
         }
 
         [Fact]
@@ -23,7 +25,7 @@ namespace MvcApplication2.Tests
             Assert.Contains("/Admin/Catagory", admin.Get("/Admin/AddCatagory"));
             admin.Post("/Admin/Catagory", "Name=" + name, "file=" + name + ".jpg");
             Assert.Contains("/Admin/DeleteItems?Catagory=" + name, admin.Get("/Admin/Delete"));
-            Assert.Contains("/Files/" + name + ".jpg", admin.Get("/Admin/DelCatagory"));
+            Assert.Contains("_" + name + ".jpg", admin.Get("/Admin/DelCatagory"));
             admin.Post("/Admin/AddItem", "Catagory=" + name + "&Name=Cap", "file1=cap.jpg", "file2=", "file3=");
             var id = db.Catagories.First(c => c.Name == name).Id;
             Assert.DoesNotContain(name, admin.Get("/Admin/DeleteCatagory/" + id));
@@ -38,13 +40,14 @@ namespace MvcApplication2.Tests
             Assert.Contains("/Admin/AddItem", admin.Get("/Admin/Add"));
             admin.Post("/Admin/AddItem", "Catagory=" + type + "&Name=Dress&Color=Red&Price=30&Quantity=2", pictures);
             var item = db.Items.First(i => i.Catagory == type);
-            Assert.Equal("/Files/" + type + "3.jpg", item.picture3);
+            Assert.EndsWith("_" + type + "3.jpg", item.picture3);
             Assert.Contains("/Admin/Update/" + item.Id, admin.Get("/Admin/DeleteItems?Catagory=" + type));
             Assert.Contains("value=\"Dress\"", admin.Get("/Admin/Update/" + item.Id));
             var items = admin.Post("/Admin/clickUpdated", "Id=" + item.Id + "&Catagory=" + type + "&Name=Gown&Price=40", "file1=", "file2=" + type + "new.jpg", "file3=");
             Assert.Contains("Gown", items);
             var updated = new DatabaseEntities().Items.First(i => i.Id == item.Id);
-            Assert.Equal(new[] { item.Picture, "/Files/" + type + "new.jpg", item.picture3 }, new[] { updated.Picture, updated.picture2, updated.picture3 });
+            Assert.Equal(new[] { item.Picture, item.picture3 }, new[] { updated.Picture, updated.picture3 });
+            Assert.EndsWith("_" + type + "new.jpg", updated.picture2);
             Assert.DoesNotContain("Gown", admin.Get("/Admin/Remove/" + item.Id));
         }
 

@@ -48,12 +48,12 @@ namespace MvcApplication2.Tests
             return browser;
         }
 
-        public string SignUp(string email, string password, string confirmation)
+        public string SignUp(string email, string password, string confirmation, string picture = "face.jpg")
         {
             var token = Regex.Match(Get("/Home/Signup"), "__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)").Groups[1].Value;
             return Post("/Home/AddInfo", "__RequestVerificationToken=" + token + "&fName=Ann&lName=Lee&Email=" + email
                 + "&DOB=2000-01-01&Gender=F&Contact=123&Address=Street&Password=" + password + "&Confirm_Password=" + confirmation
-                + "&Picture=/images/Profile.jpg", "file=" + Unique("face") + ".jpg");
+                + "&Picture=/images/Profile.jpg", "file=" + picture);
         }
 
         public string Get(string url)

@@ -58,6 +58,7 @@ namespace MvcApplication2.Tests
             Assert.Equal(new[] { byName.Id }, repository.Search(type + "Name").Select(i => i.Id));
             Assert.Equal(new[] { byColour.Id }, repository.Search(type + "Colour").Select(i => i.Id));
             Assert.Equal(2, repository.Search(type).Count);
+            Assert.Equal(2, repository.Search(type + "Name " + type).Count);
         }
 
         [Fact]

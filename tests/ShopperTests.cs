@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using MvcApplication2.Models;
 using Xunit;
@@ -58,8 +59,18 @@ namespace MvcApplication2.Tests
             var login = browser.SignUp(email, "pw", "pw");
             Assert.Contains("/Home/check", login);
             Assert.Contains("false", browser.Get("/Home/CheckUserName?Email=" + email));
-            var picture = db.Users.First(u => u.Email == email).Picture;
-            Assert.StartsWith("picture", browser.Get(picture));
+            var user = db.Users.First(u => u.Email == email);
+            Assert.NotEqual("pw", user.Password);
+            Assert.StartsWith("picture", browser.Get(user.Picture));
+            string other;
+            Browser.Shopper(out other);
+            Assert.NotEqual(user.Picture, db.Users.First(u => u.Email == other).Picture);
+            foreach (var file in new[] { "page.aspx", "" })
+            {
+                var plain = Browser.Unique("new") + "@shop.example";
+                Assert.Contains("/Home/check", browser.SignUp(plain, "pw", "pw", file));
+                Assert.Equal("/images/Profile.jpg", db.Users.First(u => u.Email == plain).Picture);
+            }
         }
 
         [Fact]
@@ -69,7 +80,7 @@ namespace MvcApplication2.Tests
             var shopper = Browser.Shopper(out email);
             var home = shopper.Get("/User/ok");
             Assert.Contains("Ann Lee", home);
-            Assert.Contains("/Files/face", home);
+            Assert.Contains("_face.jpg", home);
             Assert.Contains("Wrong Email/Password!", new Browser().Post("/Home/check", "email=" + email + "&pass=wrong"));
             Assert.Contains("Log in", shopper.Get("/Home/Logout"));
             Browser.Admin();
@@ -133,7 +144,9 @@ namespace MvcApplication2.Tests
             string email;
             var shopper = Browser.Shopper(out email);
             Assert.Contains("/User/Checkout", shopper.Get("/User/AddToCart?id=" + item.Id + "&qty=2"));
-            Assert.Equal(4, new DatabaseEntities().Items.First(i => i.Id == item.Id).Quantity);
+            Assert.Equal(3, new DatabaseEntities().Items.First(i => i.Id == item.Id).Quantity);
+            string other;
+            Assert.Contains("Total: 0", Browser.Shopper(out other).Get("/User/Checkout"));
             Assert.Contains("Total: 20", shopper.Get("/User/Checkout"));
         }
 
@@ -147,8 +160,9 @@ namespace MvcApplication2.Tests
             Assert.Contains("/User/UpdateProf", shopper.Get("/User/EditProf/" + id));
             var fields = "Id=" + id + "&Password=pw&Confirm_Password=pw&Type=User&fName=Anna&lName=Lee&Email=" + email + "&DOB=2000&Gender=F&Contact=9&Address=Road";
             var picture = Browser.Unique("new") + ".jpg";
-            Assert.Contains("/Files/" + picture, shopper.Post("/User/UpdateProf", fields, "file=" + picture));
-            Assert.Contains("/Files/" + picture, shopper.Post("/User/UpdateProf", fields.Replace("Anna", "Anne"), "file="));
+            Assert.Contains("_" + picture, shopper.Post("/User/UpdateProf", fields, "file=" + picture));
+            Assert.Contains("_" + picture, shopper.Post("/User/UpdateProf", fields.Replace("Anna", "Anne"), "file="));
+            Assert.DoesNotContain(".aspx", shopper.Post("/User/UpdateProf", fields, "file=page.aspx"));
             Assert.Contains("/images/Profile.jpg", shopper.Get("/User/removeProfPic/" + id));
             Assert.Equal("User", new DatabaseEntities().Users.First(u => u.Id == id).Type);
         }
@@ -162,6 +176,9 @@ namespace MvcApplication2.Tests
             var message = Browser.Unique("Hello");
             Assert.Contains(message, shopper.Post("/User/SendMsg", "message=" + message));
             var id = db.UserMessages.First(m => m.message == message).Id;
+            string other;
+            var stranger = Browser.Shopper(out other);
+            Assert.ThrowsAny<Exception>(() => stranger.Get("/User/DelMsg?msgId=" + id));
             Browser.Admin().Post("/Admin/SendMsg", "msgId=" + id + "&message=Thanks " + message);
             Assert.Contains("Thanks " + message, shopper.Get("/User/msgs"));
             Assert.DoesNotContain("Thanks " + message, shopper.Get("/User/DelReply?msgId=" + id));

@@ -1,4 +1,5 @@
--- The shop's tables, as DatabaseEntities maps them (Models/Model.ssdl), and the admin user.
+-- The shop's tables, as DatabaseEntities maps them (Models/Model.ssdl), and the admin user (password hashed
+-- as Models/PasswordHash keeps it).
 CREATE TABLE "Items" ("Id" serial PRIMARY KEY, "Name" text, "Catagory" text, "Color" text, "Size" int, "Price" int,
     "Piece" int, "Details" text, "Picture" text, "picture2" text, "picture3" text, "Quantity" int);
 CREATE TABLE "Users" ("Id" serial PRIMARY KEY, "fName" text, "lName" text, "Email" text, "Password" text, "DOB" text,
@@ -13,4 +14,5 @@ CREATE TABLE "UserReplies" ("Id" serial PRIMARY KEY, "userID" int NOT NULL, "Rep
 CREATE TABLE "AdminMessages" ("Id" serial PRIMARY KEY, "userID" int NOT NULL, "message" text, "date" timestamp);
 CREATE TABLE "UserMessages" ("Id" serial PRIMARY KEY, "userID" int NOT NULL, "message" text, "date" timestamp);
 INSERT INTO "Users" ("fName", "lName", "Email", "Password", "Confirm_Password", "Picture", "Type")
-    VALUES ('Jane', 'Doe', 'admin@shop.example', 'ADMIN_PASSWORD', 'ADMIN_PASSWORD', '/images/Profile.jpg', 'Admin');
+    VALUES ('Jane', 'Doe', 'admin@shop.example', 'tzO+Gbpjr3ps2NmZmHHmvA==:OZK4wpp8hcz9tRT6/Q4fYwRv+CF00cp9V1ftpYI2FLw=',
+    'tzO+Gbpjr3ps2NmZmHHmvA==:OZK4wpp8hcz9tRT6/Q4fYwRv+CF00cp9V1ftpYI2FLw=', '/images/Profile.jpg', 'Admin');

@@ -48,10 +48,10 @@ namespace MvcApplication2.Controllers
             try
             {
                 //file 1
-                for (int i = 0; i < Request.Files.Count; i++)
+                if (Request.Files.Count > 0)
                 {
                     var uploadedFile = Request.Files[0];
-                    var fileName = Path.GetFileName(uploadedFile.FileName);
+                    var fileName = Upload.Name(uploadedFile);
                     uploadedFile.SaveAs(Server.MapPath("~/Files/" + fileName));
 
                     //filepath
@@ -59,10 +59,10 @@ namespace MvcApplication2.Controllers
                 }
 
                 //file 2
-                for (int k = 0; k < Request.Files.Count; k++)
+                if (Request.Files.Count > 1)
                 {
                     var uploadedFile = Request.Files[1];
-                    var fileName = Path.GetFileName(uploadedFile.FileName);
+                    var fileName = Upload.Name(uploadedFile);
                     uploadedFile.SaveAs(Server.MapPath("~/Files/" + fileName));
 
                     //filepath
@@ -70,10 +70,10 @@ namespace MvcApplication2.Controllers
                 }
 
                 //file 3
-                for (int l = 0; l < Request.Files.Count; l++)
+                if (Request.Files.Count > 2)
                 {
                     var uploadedFile = Request.Files[2];
-                    var fileName = Path.GetFileName(uploadedFile.FileName);
+                    var fileName = Upload.Name(uploadedFile);
                     uploadedFile.SaveAs(Server.MapPath("~/Files/" + fileName));
 
                     //filepath
@@ -102,7 +102,7 @@ namespace MvcApplication2.Controllers
 
             UserReply user = new UserReply();
             user.Reply = message;
-            admin.userID = 0;
+            user.userID = 0;
             user.messageID = msgId;
             user.date = DateTime.Now;
             db.UserReplies.Add(user);
@@ -123,6 +123,7 @@ namespace MvcApplication2.Controllers
             Session["Aname"] = null;
             Session["image"] = null;
             Session["type"] = null;
+            Session["custId"] = null;
             List<MvcApplication2.Models.Catagory> cat = db.Catagories.ToList();
             return RedirectToAction("index", "Home", new { cat });
         }
@@ -152,7 +153,7 @@ namespace MvcApplication2.Controllers
             try
             {
                 var uploadedFile = Request.Files[0];
-                var fileName = Path.GetFileName(uploadedFile.FileName);
+                var fileName = Upload.Name(uploadedFile);
                 uploadedFile.SaveAs(Server.MapPath("~/Files/" + fileName));
 
                 //filepath
@@ -168,7 +169,7 @@ namespace MvcApplication2.Controllers
             try
             {
                 var uploadedFile = Request.Files[1];
-                var fileName = Path.GetFileName(uploadedFile.FileName);
+                var fileName = Upload.Name(uploadedFile);
                 uploadedFile.SaveAs(Server.MapPath("~/Files/" + fileName));
 
                 //filepath
@@ -184,7 +185,7 @@ namespace MvcApplication2.Controllers
             try
             {
                 var uploadedFile = Request.Files[2];
-                var fileName = Path.GetFileName(uploadedFile.FileName);
+                var fileName = Upload.Name(uploadedFile);
                 uploadedFile.SaveAs(Server.MapPath("~/Files/" + fileName));
 
                 //filepath
@@ -233,7 +234,7 @@ namespace MvcApplication2.Controllers
                 for (int i = 0; i < Request.Files.Count; i++)
                 {
                     var uploadedFile = Request.Files[i];
-                    var fileName = Path.GetFileName(uploadedFile.FileName);
+                    var fileName = Upload.Name(uploadedFile);
                     uploadedFile.SaveAs(Server.MapPath("~/Files/" + fileName));
 
                     //filepath

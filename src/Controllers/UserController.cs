@@ -12,7 +12,7 @@ namespace MvcApplication2.Controllers
     public class UserController : Controller
     {
         DatabaseEntities db = new DatabaseEntities();
-        static List<Receipt> rpt = new List<Receipt>();
+        List<Receipt> rpt { get { return (List<Receipt>)(Session["cart"] ?? (Session["cart"] = new List<Receipt>())); } }
         IUserRepository repo;
         static int count = 0;
         bool flag;
@@ -90,7 +90,7 @@ namespace MvcApplication2.Controllers
             Item i = db.Items.First(x => x.Id == id);
             if (i.Quantity != 0 || i.Quantity > 0)
             {
-                i.Quantity = i.Quantity - 1;
+                i.Quantity = i.Quantity - qty;
                 db.Entry(i).State = System.Data.Entity.EntityState.Modified;
                 db.SaveChanges();
             }
@@ -123,7 +123,7 @@ namespace MvcApplication2.Controllers
                 for (int i = 0; i < Request.Files.Count; i++)
                 {
                     var file = Request.Files[i];
-                    string fileName = Path.GetFileName(file.FileName);
+                    string fileName = Upload.Name(file);
                     file.SaveAs(Server.MapPath("~/Files/" + fileName));
                     u.Picture = "/Files/" + fileName;
                 }
@@ -261,7 +261,7 @@ namespace MvcApplication2.Controllers
         {
             int Id = (int)Session["custId"];
             UserMessage msgg = new UserMessage();
-            msgg = db.UserMessages.First(x => x.Id == msgId);
+            msgg = db.UserMessages.First(x => x.Id == msgId && x.userID == Id);
 
             db.UserMessages.Remove(msgg);
             db.SaveChanges();
@@ -273,6 +273,7 @@ namespace MvcApplication2.Controllers
         {
             int Id = (int)Session["custId"];
             UserReply msgg = new UserReply();
+            db.UserMessages.First(x => x.Id == msgId && x.userID == Id);
             msgg = db.UserReplies.First(x => x.messageID == msgId);
 
             db.UserReplies.Remove(msgg);

@@ -69,20 +69,31 @@ namespace MvcApplication2.Controllers
         {
             if (ModelState.IsValid)
             {
-                HttpPostedFileBase file = Request.Files[0];
-                string fileName = Path.GetFileName(file.FileName);
-                file.SaveAs(Server.MapPath("~/Files/" + fileName));
-                u.Picture = "/Files/" + fileName;
+                HttpPostedFileBase file = Request.Files["file"];
+                try
+                {
+                    string fileName = Upload.Name(file);
+                    file.SaveAs(Server.MapPath("~/Files/" + fileName));
+                    u.Picture = "/Files/" + fileName;
+                }
+                catch (ArgumentException)
+                {
+                    // no picture chosen, or a file of another type: the default picture stays
+                }
                 if (u.Password.Equals(u.Confirm_Password))
                 {
                     u.Type = "User";
+                    u.Password = u.Confirm_Password = PasswordHash.Compute(u.Password);
                     db.Users.Add(u);
                     db.SaveChanges();
                     return View("~/Views/Home/Login.cshtml");
                 }
                 
             }
-            ViewBag.ErrorMsg = "Password and Confirm Password should be same!";
+            if (!Equals(u.Password, u.Confirm_Password))
+            {
+                ViewBag.ErrorMsg = "Password and Confirm Password should be same!";
+            }
             return View("~/Views/Home/Signup.cshtml");
         }
         public ActionResult Logout()
@@ -100,18 +111,18 @@ namespace MvcApplication2.Controllers
             User u = new User();
             try
             {
-                u = db.Users.First(x => x.Email == email && x.Password == pass);
+                u = db.Users.Where(x => x.Email == email).ToList().First(x => PasswordHash.Matches(pass, x.Password));
                 Session["image"] = u.Picture;
                 Session["name"] = u.fName + " " + u.lName;
                 Session["custId"] = u.Id;
             }
-            catch (Exception)
+            catch (InvalidOperationException)
             {
 
                 ViewBag.LoginError = "Wrong Email/Password!";
                 return View("~/Views/Home/Login.cshtml");
             }
-            if (u.Email == "admin@shop.example" && u.Password == "ADMIN_PASSWORD")
+            if (u.Type == "Admin")
             {
                 Session["image"] = u.Picture;
                 Session["Aname"] = "Jane Doe";

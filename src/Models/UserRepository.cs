@@ -2,6 +2,7 @@ using MvcApplication2.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Http;
 
@@ -22,11 +23,12 @@ namespace MvcApplication2.Models
         {
             Item it = new Item();
             it = db.Items.First(x => x.Id == id);
+            flag = false;
             List<wishlist> wish = new List<wishlist>();
             wish = db.wishlists.Where(x => x.custId == cusId).ToList();
             foreach (wishlist w in wish)
             {
-                if (it.Picture.Equals(w.Picture))
+                if (w.itemId == id)
                 {
                     flag = true;
                 }
@@ -94,7 +96,7 @@ namespace MvcApplication2.Models
         {
             List<Item> terms = new List<Item>();
             
-             string[] words=search.Split(' ');
+             string[] words=Regex.Split(search.Trim(), " +");
              foreach (string w in words)
              {
                  string sea = w.ToString();
@@ -104,7 +106,7 @@ namespace MvcApplication2.Models
                      terms.Add(term[i]);
                  }
              }          
-              return terms;
+              return terms.Distinct().ToList();
         }
         public List<Item> Pieces(string type, int pcs)
         {
