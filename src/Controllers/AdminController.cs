@@ -258,8 +258,7 @@ namespace MvcApplication2.Controllers
 
         public ActionResult DeleteCatagory(int id)
         {
-            Catagory cat = new Catagory();
-            cat = db.Catagories.First(x => x.Id == id);
+            Catagory cat = db.Catagories.First(x => x.Id == id);
             string type = cat.Name;
 
             db.Catagories.Remove(cat);
@@ -278,8 +277,7 @@ namespace MvcApplication2.Controllers
 
         public ActionResult DelMsg(int msgId)
         {
-            AdminMessage m = new AdminMessage();
-            m = db.AdminMessages.First(x => x.Id == msgId);
+            AdminMessage m = db.AdminMessages.First(x => x.Id == msgId);
             db.AdminMessages.Remove(m);
             db.SaveChanges();
             List<AdminMessage> msgs = db.AdminMessages.ToList();
@@ -288,8 +286,7 @@ namespace MvcApplication2.Controllers
 
         public ActionResult DelReply(int msgId)
         {
-            AdminReply re = new AdminReply();
-            re = db.AdminReplies.First(x => x.messageID == msgId);
+            AdminReply re = db.AdminReplies.First(x => x.messageID == msgId);
             db.AdminReplies.Remove(re);
             db.SaveChanges();
             List<AdminMessage> msgs = db.AdminMessages.ToList();

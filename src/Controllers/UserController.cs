@@ -14,7 +14,6 @@ namespace MvcApplication2.Controllers
         DatabaseEntities db = new DatabaseEntities();
         List<Receipt> rpt { get { return (List<Receipt>)(Session["cart"] ?? (Session["cart"] = new List<Receipt>())); } }
         IUserRepository repo;
-        static int count = 0;
         bool flag;
         public UserController(IUserRepository obj)
         {
@@ -69,8 +68,7 @@ namespace MvcApplication2.Controllers
         public ActionResult AddToCart(int id, int qty)
         {
             int cust = (int)Session["custId"];
-            Item it = new Item();
-            it = db.Items.First(x => x.Id == id);
+            Item it = db.Items.First(x => x.Id == id);
             Receipt rec = new Receipt();
             rec.ItemId = id;
             rec.Total = qty * it.Price;
@@ -82,8 +80,7 @@ namespace MvcApplication2.Controllers
             {
                 co = (int)r.Count;
             }
-            count = co;
-            rec.Count = count + 1;
+            rec.Count = co + 1;
             rec.CustId = cust;
             rec.Picture = it.Picture;
             rpt.Add(rec);
@@ -112,7 +109,6 @@ namespace MvcApplication2.Controllers
         public ActionResult removeProfPic(int id)
         {
             User user = repo.removeProfPic(id);
-            Session["image"] = null;
             Session["image"] = "/images/Profile.jpg";
             return View("~/Views/User/userProf.cshtml",user);
         }
@@ -135,8 +131,6 @@ namespace MvcApplication2.Controllers
                 db.SaveChanges();
             }
             repo.UpdateProf(u);
-            Session["image"] = null;
-            Session["name"] = null;
             Session["image"] = u.Picture;
             Session["name"] = u.fName + " " + u.lName;
             return View("~/Views/User/userProf.cshtml", u);
@@ -158,7 +152,6 @@ namespace MvcApplication2.Controllers
                 ii = (int)r.CustId;
                 c = (int)r.Count;
             }
-            count = c;
            
             int totalSum=0;
             foreach (Receipt r in rpt)
@@ -229,8 +222,7 @@ namespace MvcApplication2.Controllers
         public ActionResult Like(int id)
         {
             int cus = (int)(Session["custId"]);
-            List<Like> likee = new List<Like>();
-            likee=db.Likes.Where(s=>s.CustId==cus).ToList();
+            List<Like> likee = db.Likes.Where(s=>s.CustId==cus).ToList();
             foreach(Like l in likee)
             {
                 if(l.ItemId==id)
@@ -247,8 +239,7 @@ namespace MvcApplication2.Controllers
                 db.Likes.Add(CustLikes);
                 db.SaveChanges();
             }
-            Item it = new Item();
-            it = db.Items.First(x => x.Id == id);
+            Item it = db.Items.First(x => x.Id == id);
             var test = db.Items.Where(x => x.Catagory == it.Catagory).ToList();
             return View("~/Views/User/Products.cshtml", test);
         }
@@ -260,8 +251,7 @@ namespace MvcApplication2.Controllers
         public ActionResult DelMsg(int msgId)
         {
             int Id = (int)Session["custId"];
-            UserMessage msgg = new UserMessage();
-            msgg = db.UserMessages.First(x => x.Id == msgId && x.userID == Id);
+            UserMessage msgg = db.UserMessages.First(x => x.Id == msgId && x.userID == Id);
 
             db.UserMessages.Remove(msgg);
             db.SaveChanges();
@@ -272,9 +262,8 @@ namespace MvcApplication2.Controllers
         public ActionResult DelReply(int msgId)
         {
             int Id = (int)Session["custId"];
-            UserReply msgg = new UserReply();
             db.UserMessages.First(x => x.Id == msgId && x.userID == Id);
-            msgg = db.UserReplies.First(x => x.messageID == msgId);
+            UserReply msgg = db.UserReplies.First(x => x.messageID == msgId);
 
             db.UserReplies.Remove(msgg);
             db.SaveChanges();

@@ -108,7 +108,7 @@ namespace MvcApplication2.Controllers
 
         public ActionResult check(string email, string pass)
         {
-            User u = new User();
+            User u;
             try
             {
                 u = db.Users.Where(x => x.Email == email).ToList().First(x => PasswordHash.Matches(pass, x.Password));

@@ -16,8 +16,7 @@ namespace MvcApplication2.Models
 
         public Item Update(int id)
         {
-            Item i = new Item();
-            i = db.Items.First(x => x.Id == id);
+            Item i = db.Items.First(x => x.Id == id);
 
             return i;
         }
@@ -41,8 +40,7 @@ namespace MvcApplication2.Models
             }
             db.SaveChanges();
 
-            Item itms = new Item();
-            itms = db.Items.First(x => x.Id == id);
+            Item itms = db.Items.First(x => x.Id == id);
             db.Items.Remove(itms);
             db.SaveChanges();
             return itms;
@@ -68,8 +66,7 @@ namespace MvcApplication2.Models
         public void DelUsers(int id)
         {
 
-            User user = new User();
-            user = db.Users.First(x => x.Id == id);
+            User user = db.Users.First(x => x.Id == id);
             db.Users.Remove(user);
             db.SaveChanges();
         }

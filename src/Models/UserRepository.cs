@@ -15,17 +15,14 @@ namespace MvcApplication2.Models
        
         public Item Shop(int id)
         {
-            Item item = new Item();
-            item = db.Items.First(x => x.Id == id);
+            Item item = db.Items.First(x => x.Id == id);
             return item;
         }
         public List<Item> AddToWishlist(int id, int cusId)
         {
-            Item it = new Item();
-            it = db.Items.First(x => x.Id == id);
+            Item it = db.Items.First(x => x.Id == id);
             flag = false;
-            List<wishlist> wish = new List<wishlist>();
-            wish = db.wishlists.Where(x => x.custId == cusId).ToList();
+            List<wishlist> wish = db.wishlists.Where(x => x.custId == cusId).ToList();
             foreach (wishlist w in wish)
             {
                 if (w.itemId == id)
@@ -52,8 +49,7 @@ namespace MvcApplication2.Models
         }
         public List<wishlist> RemoveFromWishlist(int id, int cusId)
         {
-            wishlist w = new wishlist();
-            w = db.wishlists.First(x => x.itemId == id && x.custId == cusId);
+            wishlist w = db.wishlists.First(x => x.itemId == id && x.custId == cusId);
             db.wishlists.Remove(w);
             db.SaveChanges();
             List<wishlist> wishes = db.wishlists.Where(x => x.custId == cusId).ToList();
@@ -61,20 +57,17 @@ namespace MvcApplication2.Models
         }
         public User userProf(int Id)
         {
-            User user = new User();
-            user = db.Users.First(x => x.Id == Id);
+            User user = db.Users.First(x => x.Id == Id);
             return user;
         }
         public User EditProf(int id)
         {
-            User u = new User();
-            u = db.Users.First(x => x.Id == id);
+            User u = db.Users.First(x => x.Id == id);
             return u;
         }
         public User removeProfPic(int id)
         {
-            User u = new User();
-            u = db.Users.First(x => x.Id == id);
+            User u = db.Users.First(x => x.Id == id);
             u.Picture = "/images/Profile.jpg";
             db.Entry(u).State = System.Data.Entity.EntityState.Modified;
             db.SaveChanges();
@@ -99,8 +92,7 @@ namespace MvcApplication2.Models
              string[] words=Regex.Split(search.Trim(), " +");
              foreach (string w in words)
              {
-                 string sea = w.ToString();
-                 List<Item> term = db.Items.Where(s => s.Name.Contains(sea) || s.Color.Contains(sea) || s.Catagory.Contains(sea)).ToList();
+                 List<Item> term = db.Items.Where(s => s.Name.Contains(w) || s.Color.Contains(w) || s.Catagory.Contains(w)).ToList();
                  for (int i = 0; i < term.Count;i++ )
                  {
                      terms.Add(term[i]);
