@@ -196,8 +196,8 @@ namespace MvcApplication2.Controllers
                 i.picture3 = (String)Session["pic2"];
                 db.SaveChanges();
             }
-            Item po = repo.clickUpdated(i);
-            return RedirectToAction("DeleteItems", "Admin", po);
+            Item updated = repo.clickUpdated(i);
+            return RedirectToAction("DeleteItems", "Admin", updated);
 
 
         }

@@ -222,8 +222,8 @@ namespace MvcApplication2.Controllers
         public ActionResult Like(int id)
         {
             int cus = (int)(Session["custId"]);
-            List<Like> likee = db.Likes.Where(s=>s.CustId==cus).ToList();
-            foreach(Like l in likee)
+            List<Like> likes = db.Likes.Where(s=>s.CustId==cus).ToList();
+            foreach(Like l in likes)
             {
                 if(l.ItemId==id)
                 {
@@ -240,8 +240,8 @@ namespace MvcApplication2.Controllers
                 db.SaveChanges();
             }
             Item it = db.Items.First(x => x.Id == id);
-            var test = db.Items.Where(x => x.Catagory == it.Catagory).ToList();
-            return View("~/Views/User/Products.cshtml", test);
+            var items = db.Items.Where(x => x.Catagory == it.Catagory).ToList();
+            return View("~/Views/User/Products.cshtml", items);
         }
         public ActionResult Messages()
         {

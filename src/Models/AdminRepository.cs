@@ -22,19 +22,19 @@ namespace MvcApplication2.Models
         }
         public List<Item> DeleteItems(Item i)
         {
-            var delte = db.Items.Where(x => x.Catagory == i.Catagory).ToList();
-            return delte;
+            var items = db.Items.Where(x => x.Catagory == i.Catagory).ToList();
+            return items;
         }
         public Item Remove(int id)
         {
-            var myLike = db.wishlists.Where(x => x.itemId == id).ToList();
-            foreach (wishlist i in myLike)
+            var wishes = db.wishlists.Where(x => x.itemId == id).ToList();
+            foreach (wishlist i in wishes)
             {
                 db.wishlists.Remove(i);
             }
             db.SaveChanges();
-            var myLikess = db.Likes.Where(x => x.ItemId == id).ToList();
-            foreach (Like i in myLikess)
+            var likes = db.Likes.Where(x => x.ItemId == id).ToList();
+            foreach (Like i in likes)
             {
                 db.Likes.Remove(i);
             }

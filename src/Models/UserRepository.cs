@@ -102,13 +102,13 @@ namespace MvcApplication2.Models
         }
         public List<Item> Pieces(string type, int pcs)
         {
-            List<Item> espadrilles = db.Items.Where(x => x.Catagory.Equals(type) && x.Piece == pcs).ToList();
-            return espadrilles;
+            List<Item> items = db.Items.Where(x => x.Catagory.Equals(type) && x.Piece == pcs).ToList();
+            return items;
         }
         public List<Item> Colors(string type, string color)
         {
-            List<Item> espadrilles = db.Items.Where(x => x.Catagory.Equals(type) && x.Color.Equals(color)).ToList();
-            return espadrilles;
+            List<Item> items = db.Items.Where(x => x.Catagory.Equals(type) && x.Color.Equals(color)).ToList();
+            return items;
         }
     }
 }
