@@ -26,7 +26,7 @@ namespace MvcApplication2.Controllers
 
         public ActionResult Delete()
         {
-            List<MvcApplication2.Models.Catagory> cat = db.Catagories.ToList();
+            List<Catagory> cat = db.Catagories.ToList();
             return View(cat);
         }
 
@@ -85,7 +85,7 @@ namespace MvcApplication2.Controllers
                 db.SaveChanges();
             }
             repo.AddItem(it);
-            List<MvcApplication2.Models.Catagory> cat = db.Catagories.ToList();
+            List<Catagory> cat = db.Catagories.ToList();
             return View("~/Views/Admin/Add.cshtml", cat);
         }
 
@@ -124,7 +124,7 @@ namespace MvcApplication2.Controllers
             Session["image"] = null;
             Session["type"] = null;
             Session["custId"] = null;
-            List<MvcApplication2.Models.Catagory> cat = db.Catagories.ToList();
+            List<Catagory> cat = db.Catagories.ToList();
             return RedirectToAction("index", "Home", new { cat });
         }
 

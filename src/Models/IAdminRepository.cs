@@ -10,7 +10,7 @@ namespace MvcApplication2.Models
         Item Update(int id);
         List<Item>DeleteItems(Item i);
         Item Remove(int id);
-        Item clickUpdated(MvcApplication2.Models.Item i);
+        Item clickUpdated(Item i);
         List<User> ViewUsers();
         List<User> DeleteUser();
         void DelUsers(int id);
